@@ -1,0 +1,12 @@
+namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Main
+{
+	/// <summary>
+	/// Member values follow declaration order, so reordering or inserting members changes any value
+	/// already stored or compared as a number.
+	/// </summary>
+	public enum EnumGclx_Gcxx
+	{
+		\u62DB\u6807,
+		\u6295\u6807
+	}
+}
