@@ -162,9 +162,7 @@ namespace DfsRibbon
                 #region 数据集
                 //声明一个承载数据集的容器
                 c2.InitClfItemListStep1OrStep2Collection();
-                // In this material section ClflType "0" means per-item entry, while the step2
-                // section below treats "1" as per-item.
-                if (item.First().ClflType == "0")//单个数据录入
+                if (item.First().ClflType == "1")//单个数据录入
                 {
                     c2.IsClfItem = true;
 

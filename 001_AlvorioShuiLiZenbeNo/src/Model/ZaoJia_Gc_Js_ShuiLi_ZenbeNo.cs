@@ -35,9 +35,10 @@ namespace Alvorio.ShuiLi.ZenbeNo.Model
             // rebuilding.
             ZaoJia_Gc_Js_ShuiLi_ZenbeNo Zcb = lst.First(o => o.Cbfh == "总承包");
             ZaoJia_Gc_Js_ShuiLi_ZenbeNo zlzb = lst.First(o => o.Cbfh == "技术负责");
-            // Only the 总承包 children are cleared here; 技术负责 keeps its old children, so repeated
-            // calls can add the same rows to it again.
+            // Both rows' children are cleared first, so repeated calls rebuild the tree instead of
+            // adding the same rows again.
             Zcb.Nchildren.Clear();
+            zlzb.Nchildren.Clear();
             foreach (var o in lst)
             {
                 if (o.Cbfh != "总承包")
