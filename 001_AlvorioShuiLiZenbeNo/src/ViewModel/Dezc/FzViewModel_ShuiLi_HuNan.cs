@@ -1,4 +1,3 @@
-using Alvorio.ShuiLi.ZenbeNo.UI.Dezc;
 using Alvorio.WPF.ShuiLi.Core;
 using Alvorio.WPF.ShuiLi.Common;
 using Alvorio.WPF.ShuiLi.Model;

@@ -23,11 +23,11 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
         /// The "as" cast gives null rather than throwing when Common is another type, so callers
         /// must not assume a value.
         /// </summary>
-        private CommonFunctions_ShuiLi_HuNan _Common
+        private CommonFunctions_ShuiLi_ZenbeNo _Common
         {
             get
             {
-                return Common as CommonFunctions_ShuiLi_HuNan;
+                return Common as CommonFunctions_ShuiLi_ZenbeNo;
             }
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Alvorio.ShuiLi.ZenbeNo.Model;
 using Alvorio.ShuiLi.ZenbeNo.View;
-using Alvorio.ShuiLi.ZenbeNo.ViewModel.Dialog;
 using Alvorio.WPF.Common;
 using Alvorio.WPF.ShuiLi.Common;
 using Alvorio.WPF.ShuiLi.Core;
@@ -14,7 +13,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
 {
     public class CreateZbViewModel_ShuiLi_HuNan : CreateZbViewModel
     {
-        FileExt_ShuiLi_HuNan _FileExt = null;
+        FileExt_ShuiLi_ZenbeNo _FileExt = null;
         Window view;
 
         public CreateZbViewModel_ShuiLi_HuNan()
@@ -63,7 +62,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
             //生成投标版招标文件
             ZhaoBiaoPairModel.Instance.Multi.FromSingle(ProjectModel.Instance.ProjectData);
             // Example: XMMC "A" and BDMC "B" give ExportFolder\A-B.epw.
-            _FileExt = new FileExt_ShuiLi_HuNan() { fileName = Util.ExportFolder + @"\" + Project.ProjectData.ProjectInfo.XMMC + @"-" + Project.ProjectData.ZaoJiaGuanLi.ZongShu.BDMC + ".epw" };
+            _FileExt = new FileExt_ShuiLi_ZenbeNo() { fileName = Util.ExportFolder + @"\" + Project.ProjectData.ProjectInfo.XMMC + @"-" + Project.ProjectData.ZaoJiaGuanLi.ZongShu.BDMC + ".epw" };
 
             // Kept so the completion handler can close the window; on failure it stays open.
             this.view = view;
