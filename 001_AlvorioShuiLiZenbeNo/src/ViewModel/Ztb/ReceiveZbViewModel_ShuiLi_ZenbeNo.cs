@@ -809,7 +809,8 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                                     {
                                         newdata.TFLAG = "1";
                                         dictData[dgkey] = myBudgetData.GetTemplateData(dgkey.ToString());
-                                        dictData[dgkey].ReadOnly = false;
+                                        foreach (DataColumn column in dictData[dgkey].Columns)
+                                            column.ReadOnly = false;
                                     }
                                 }
 
