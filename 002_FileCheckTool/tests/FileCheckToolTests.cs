@@ -91,6 +91,30 @@ namespace FileCheckTool.Tests
         }
 
         [Fact]
+        public void ChecksAFileThatIsOpenInAnotherProcess()
+        {
+            // 正在运行的程序文件只能以只读方式打开
+            File.Copy("/bin/sleep", Path.Combine(dir, "busy.bin"));
+            WriteConfig(Entry("busy.bin", "busy.bin", "True"));
+
+            using (Process busy = Process.Start(Path.Combine(dir, "busy.bin"), "60"))
+            {
+                try
+                {
+                    string output = Run();
+
+                    Assert.Contains("生成完成", output);
+                    Assert.Equal("busy.bin:" + Md5Of("busy.bin") + "\r\n", File.ReadAllText(Path.Combine(dir, "MD5.txt")));
+                }
+                finally
+                {
+                    busy.Kill();
+                    busy.WaitForExit();
+                }
+            }
+        }
+
+        [Fact]
         public void MissingConfigIsReportedAndNothingIsWritten()
         {
             string output = Run();
