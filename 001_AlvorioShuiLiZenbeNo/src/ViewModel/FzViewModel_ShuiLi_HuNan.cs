@@ -121,7 +121,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel
             Visibility = Visibility.Visible;
             CmTpye = enumCostType.安审计算;
 
-            if (SelQdzyForQdzy == null)
+            if (SelQdzyForQdzy == null && LstQdzy != null)
                 SelQdzyForQdzy = LstQdzy.FirstOrDefault();
 
             ZJ_View_FyfyjstzmxViewModel_ShuiLi model = (ZJ_View_FyfyjstzmxViewModel_ShuiLi)IoC.Get<ZJ_View_FyfyjstzmxViewModel>();
@@ -187,7 +187,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel
 
             // Clicking the same single row again opens the name editor in self-compiled mode. The
             // previous selection must be read before it is overwritten below.
-            if (GclistDetailedListQdzy.SelectedRows.ElementAt(0) == SelRowsQdzy.ElementAt(0))
+            if (SelRowsQdzy != null && GclistDetailedListQdzy.SelectedRows.ElementAt(0) == SelRowsQdzy.FirstOrDefault())
                 if (IsZBZy == true)
                     CallZyNameEditor();
             SelRowsQdzy = GclistDetailedListQdzy.SelectedRows;
@@ -195,7 +195,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel
 
         public void fgZy_MouseRightButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            if (IsZBZy == true)
+            if (IsZBZy == true && GclistDetailedListQdzy.SelectedRows.Count > 0)
                 CopyZjmxToGui(GclistDetailedListQdzy.SelectedRows.ElementAt(0));
         }
 
