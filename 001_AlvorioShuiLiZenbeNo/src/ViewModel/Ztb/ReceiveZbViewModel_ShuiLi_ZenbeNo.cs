@@ -231,14 +231,15 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                                         packageSSResultData.JSGS = row["totalPrice2"].ToString() == "" ? Convert.ToDecimal("0") : Convert.ToDecimal(row["totalPrice2"].ToString());//概算
                                         packageSSResultData.JRPINGBIAOJIA = row["totalHPrice"].ToString() == "" ? Convert.ToDecimal("0") : Convert.ToDecimal(row["totalHPrice"].ToString());//最高投标限价
                                         packageSSResultData.ZHONGXIAOPJJ = row["totalLPrice"].ToString() == "" ? Convert.ToDecimal("0") : Convert.ToDecimal(row["totalLPrice"].ToString());//最低投标限价
-                                        // A package row that has no XID only gets a new GUID and
-                                        // creation date here. The update call runs only for rows
-                                        // that already exist.
+                                        // A package row that has no XID gets a new GUID and
+                                        // creation date and is created; rows that already exist
+                                        // are updated.
                                         if (packageSSResultData.XID == "" || packageSSResultData.XID == null)
                                         {
                                             string attachguid = Guid.NewGuid().ToString();
                                             packageSSResultData.XID = attachguid;
                                             packageSSResultData.CREATEDATE = DateTime.Now;
+                                            new PackageSSResultProxy().Create(packageSSResultData);
                                         }
                                         else
                                         {
@@ -1032,15 +1033,19 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                     else
                     {
 
-                        // On this route an earlier ".rar" of the same name is deleted first. The
-                        // result of zipCreate2 is not checked, and the message below is shown
-                        // either way.
+                        // On this route an earlier ".rar" of the same name is deleted first. When
+                        // zipCreate2 fails, no success message is shown.
                         FileInfo fi = new FileInfo(filetoSave + ".rar");
                         if (fi.Exists)
                         {
                             fi.Delete();
                         }
                         bool flag = interfaceP.zipCreate2(filetoSave, filetoSave + ".rar");
+                        if (!flag)
+                        {
+                            MessageBox.Show("生成.rar失败！", "提示", MessageBoxButton.OK, MessageBoxImage.Warning);
+                            return;
+                        }
 
                     }
 
