@@ -24,8 +24,8 @@ namespace FileCheckTool
             string basePath = AppDomain.CurrentDomain.BaseDirectory;
             Console.WriteLine("正在生成MD5文件...");
             // Strips the "\Data\公用" segment so file paths resolve from the install root rather
-            // than this tool's folder; if the segment is absent, Path stays equal to basePath.
-            string Path = basePath.Replace(@"\Data\公用", "");
+            // than this tool's folder; if the segment is absent, rootPath stays equal to basePath.
+            string rootPath = basePath.Replace(@"\Data\公用", "");
             string ConfingPath = basePath + @"\FileConfing.xml";
             if (!File.Exists(ConfingPath))
             {
@@ -42,14 +42,14 @@ namespace FileCheckTool
             xmlDoc.LoadXml(xmlDoc.DocumentElement.InnerXml);
             var Nodes = xmlDoc.ChildNodes;
             List<FileConfing> Files = new List<FileConfing>();
-            foreach (XmlNode Node1 in Nodes)
+            foreach (XmlNode groupNode in Nodes)
             {
-                XmlElement node1 = (XmlElement)Node1;
-                var ls = node1.ChildNodes;
-                foreach (XmlNode Node2 in ls)
+                XmlElement group = (XmlElement)groupNode;
+                var fileNodes = group.ChildNodes;
+                foreach (XmlNode fileNode in fileNodes)
                 {
-                    if (Node2.Name == "File")
-                        Files.Add(new FileConfing(Node2.Attributes["FilePath"].Value, Node2.Attributes["TxtPath"].Value, Node2.Attributes["NeedCheck"].Value));
+                    if (fileNode.Name == "File")
+                        Files.Add(new FileConfing(fileNode.Attributes["FilePath"].Value, fileNode.Attributes["TxtPath"].Value, fileNode.Attributes["NeedCheck"].Value));
                 }
             }
 
@@ -58,13 +58,13 @@ namespace FileCheckTool
             {
                 // The first missing file stops the run before MD5.txt is written, so no partial
                 // output is produced.
-                if (!File.Exists(Path + "\\" + file.FilePath))
+                if (!File.Exists(rootPath + "\\" + file.FilePath))
                 {
-                    Console.WriteLine(Path + "\\" + file.FilePath + " 文件不存在");
+                    Console.WriteLine(rootPath + "\\" + file.FilePath + " 文件不存在");
                     Console.ReadKey();
                     return;
                 }
-                string md5Str = GetMD5HashFromFile(Path + "\\" + file.FilePath);
+                string md5Str = GetMD5HashFromFile(rootPath + "\\" + file.FilePath);
                 // Each line is written as "TxtPath:md5", for example
                 // "scripts/boot.js:d672cae22494e90bd8a974aca11118c3", followed by CRLF.
                 sb.Append(file.TxtPath + ":" + md5Str + "\r\n");
