@@ -6,7 +6,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Main
 	/// </summary>
 	public enum EnumGclx_Gcxx
 	{
-		\u62DB\u6807,
-		\u6295\u6807
+		招标,
+		投标
 	}
 }
