@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 namespace Alvorio.ShuiLi.ZenbeNo.View.Ztb
 {
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Runtime.CompilerServices;
 namespace Alvorio.ShuiLi.ZenbeNo.View.Ztb
 {
     /// <summary>
@@ -9,10 +8,6 @@ namespace Alvorio.ShuiLi.ZenbeNo.View.Ztb
     /// </summary>
     public class ReceiveZbView_ShuiLi_ZenbeNo : Alvorio.WPF.ShuiLi.View.ztb.ReceiveZbView
     {
-        /// <summary>
-        /// NoInlining keeps each marked member as its own JIT-compiled method and stack frame.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ReceiveZbView_ShuiLi_ZenbeNo()
         {
         }
@@ -20,7 +15,6 @@ namespace Alvorio.ShuiLi.ZenbeNo.View.Ztb
         /// <summary>
         /// 控件初始化
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Initialize()
         {
             this.cmbHTDL.Text = _zbModel.HTDL;//合同段
@@ -31,7 +25,6 @@ namespace Alvorio.ShuiLi.ZenbeNo.View.Ztb
         /// 传递参数
         /// </summary>
         /// <param name="arg"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void TransParameter(Tuple<string, object> arg)
         {
         }
