@@ -92,7 +92,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel
                 return;
 
             ShuiLiFactory factory = new ShuiLiFactory();
-            LstQdzy = factory.CreateZaoJiaService().GetQdForMxByQDIDForTypeSf(Gc.gc_qd.Qdid, qdsfType); ;
+            LstQdzy = factory.CreateZaoJiaService().GetQdForMxByQDIDForTypeSf(Gc.gc_qd.Qdid, qdsfType);
             if (LstQdzy == null)
                 return;
 

@@ -21,8 +21,6 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel
         {
             if (SelZhys == null)
                 return;
-
-            return;
         }
     }
 }

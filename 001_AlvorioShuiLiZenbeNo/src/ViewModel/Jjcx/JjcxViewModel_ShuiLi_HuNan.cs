@@ -65,10 +65,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Jjcx
                 Dictionary<string, global::Alvorio.WPF.ShuiLi.Model.Jjcx> dict = JjcxMgr.GetMasterDictByGuid(db, param.PingTaiGuid);
                 global::Alvorio.WPF.ShuiLi.Model.Jjcx newjjcx = dict.Values.FirstOrDefault();
                 JJCXCollection = dict.Values.ToList();
-                if (
-
-
-                  newjjcx != null && newjjcx.Project == null)
+                if (newjjcx != null && newjjcx.Project == null)
                 {
                     newjjcx.Project = project;
                 }
@@ -76,7 +73,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Jjcx
                 {
 #if Elva
                     item.CreateTime = item.GetFV<string>("CreateTime");
-#elif !Elva
+#else
                     item.CreateTime = item.GetFieldValue<string>("CreateTime");
 #endif
                 }
