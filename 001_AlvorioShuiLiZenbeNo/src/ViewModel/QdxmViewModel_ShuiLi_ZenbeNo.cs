@@ -19,7 +19,6 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel
 
     public class QdxmViewModel_ShuiLi_ZenbeNo : QdxmViewModel
     {
-        // Methods
         public override void InsertQdzy(System.Collections.Generic.List<ZaoJia_GC_Zhys> SelItems)
         {
             // Nothing is inserted and the selection is left as it is when the list is empty or no
@@ -31,34 +30,34 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel
                 {
                     // Selected items whose ZhyId already appears as a Qdzy_GC_Zhy in QdzyList are
                     // skipped, so an item already in the list is never inserted twice.
-                    foreach (ZaoJia_GC_Zhys zhys2 in SelItems.FindAll(o => !base.QdzyList.Exists(p => p.Qdzy_GC_Zhy.ZhyId == o.ZhyId)))
+                    foreach (ZaoJia_GC_Zhys selItem in SelItems.FindAll(o => !base.QdzyList.Exists(p => p.Qdzy_GC_Zhy.ZhyId == o.ZhyId)))
                     {
                         // The parent is looked up again for every item because the previous
                         // insertion may have filled it to two children; when no parent has room,
                         // the remaining items are dropped without notice.
-                        ZaoJia_GC_Zhys zhys3 = base.QdzyList.Find(o => o.ZhyItems.Count < 2);
-                        if (zhys3 != null)
+                        ZaoJia_GC_Zhys parent = base.QdzyList.Find(o => o.ZhyItems.Count < 2);
+                        if (parent != null)
                         {
                             // Both ZhyItems and the tree via InsertChild get the item, and only
                             // ZhyItems feeds the fewer-than-two test above.
-                            zhys3.ZhyItems.Add(zhys2);
-                            ZaoJia_GC_Zhys zhys = zhys3.InsertChild(zhys2) as ZaoJia_GC_Zhys;
+                            parent.ZhyItems.Add(selItem);
+                            ZaoJia_GC_Zhys zhys = parent.InsertChild(selItem) as ZaoJia_GC_Zhys;
                             if (zhys != null)
                             {
                                 // The combination-type checks are separate ifs, not else-ifs, so
                                 // the first one matching Zhlx_Value decides the unit.
                                 if (zhys.Zhlx_Value == zhys.Zhlx_Value_3)
                                 {
-                                    zhys.Dw = zhys3.Dw;
-                                    zhys.Dw_Value = zhys3.Dw_Value;
+                                    zhys.Dw = parent.Dw;
+                                    zhys.Dw_Value = parent.Dw_Value;
                                 }
                                 if (zhys.Zhlx_Value == zhys.Zhlx_Value_2)
                                 {
                                     // Type 2 always gets 月 in Dw_zhy, and its Dw and Dw_Value come
                                     // from the parent.
                                     zhys.Dw_zhy = "月";
-                                    zhys.Dw = zhys3.Dw;
-                                    zhys.Dw_Value = zhys3.Dw_Value;
+                                    zhys.Dw = parent.Dw;
+                                    zhys.Dw_Value = parent.Dw_Value;
                                 }
                                 if (zhys.Zhlx_Value == zhys.Zhlx_Value_1)
                                 {
@@ -69,8 +68,8 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel
                                     }
                                     else
                                     {
-                                        zhys.Dw = zhys3.Dw;
-                                        zhys.Dw_Value = zhys3.Dw_Value;
+                                        zhys.Dw = parent.Dw;
+                                        zhys.Dw_Value = parent.Dw_Value;
                                     }
                                 }
                                 if (zhys.Zhlx_Value == zhys.Zhlx_Value_6)
@@ -87,14 +86,14 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel
                                     }
                                     else
                                     {
-                                        zhys.Dw = zhys3.Dw;
-                                        zhys.Dw_Value = zhys3.Dw_Value;
+                                        zhys.Dw = parent.Dw;
+                                        zhys.Dw_Value = parent.Dw_Value;
                                     }
                                 }
                                 // For types 4, 5 and 7 the item's own unit is mapped one step down
                                 // where a mapping exists (hm2 to 亩, m to m2, km to hm, km2 to
                                 // hm2); any other unit falls back to the parent's.
-                                if (((zhys.Zhlx_Value == zhys.Zhlx_Value_4) || (zhys.Zhlx_Value == zhys.Zhlx_Value_5)) || (zhys.Zhlx_Value == zhys.Zhlx_Value_7))
+                                if (zhys.Zhlx_Value == zhys.Zhlx_Value_4 || zhys.Zhlx_Value == zhys.Zhlx_Value_5 || zhys.Zhlx_Value == zhys.Zhlx_Value_7)
                                 {
                                     // Each test reads Dw before it is overwritten, so only one
                                     // branch of a chain applies.
@@ -120,8 +119,8 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel
                                     }
                                     else
                                     {
-                                        zhys.Dw = zhys3.Dw;
-                                        zhys.Dw_Value = zhys3.Dw_Value;
+                                        zhys.Dw = parent.Dw;
+                                        zhys.Dw_Value = parent.Dw_Value;
                                     }
                                 }
                                 // Type 8 never inherits from the parent: 亩 becomes hm3, and every
