@@ -67,8 +67,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.Dog
             // its column.
             if (dezcCopy.Hsfx.Y == 5)
             {
-                ZaoJia_GC_Dezc dezc1 = new ZaoJia_GC_Dezc();
-                dezc1 = dezcCopy.Clone();
+                ZaoJia_GC_Dezc dezc1 = dezcCopy.Clone();
                 dezcIndex += 1;//位置加1表示要加上的一行
                 dezc1.YSCS_XMBH = YscsXmbh;
                 dezc1.Gczj = zhycx.GCZJ;
@@ -79,17 +78,15 @@ namespace Alvorio.ShuiLi.ZenbeNo.Dog
                 {
                     ZaoJia_GC_Dezc_Children dezc2 = item.Clone();
                     // Copies the evaluated formula into Jsgs so the clone keeps the formula text.
-                    string mathStr = dezc2.Math.ToString();
-                    dezc2.Jsgs = mathStr;
-                    dezc2.FYBM = ((ZaoJia_GC_Dezc_Children)item).FYBM;
+                    dezc2.Jsgs = dezc2.Math.ToString();
+                    dezc2.FYBM = item.FYBM;
                     dezc1.ZaoJia_GC_Dezc_Children.Add(dezc2);
                 }
                 addList.Add(dezc1);
             }
             else
             {
-                ZaoJia_GC_Dezc dezc1 = new ZaoJia_GC_Dezc();
-                dezc1 = dezcCopy.Clone();
+                ZaoJia_GC_Dezc dezc1 = dezcCopy.Clone();
                 dezcIndex += 1;//位置加1表示要加上的一行
                 dezc1.YSCS_XMBH = YscsXmbh;
                 dezc1.Gczj = zhycx.GCZJ;
@@ -98,18 +95,17 @@ namespace Alvorio.ShuiLi.ZenbeNo.Dog
                 foreach (var item in dezcCopy.ZaoJia_GC_Dezc_Children)
                 {
                     ZaoJia_GC_Dezc_Children dezc2 = item.Clone();
-                    string mathStr = dezc2.Math.ToString();
-                    dezc2.Jsgs = mathStr;
-                    dezc2.FYBM = ((ZaoJia_GC_Dezc_Children)item).FYBM;
+                    dezc2.Jsgs = dezc2.Math.ToString();
+                    dezc2.FYBM = item.FYBM;
                     dezc1.ZaoJia_GC_Dezc_Children.Add(dezc2);
                 }
                 addList.Add(dezc1);
             }
 
-            CommandHelper.ExecuteCompleteCommand deletecommand = new CommandHelper.ExecuteCompleteCommand();
-            deletecommand.Items = addList;
-            deletecommand.Entity = zhys;
-            deletecommand.CompleteType = CompleteCommand.InsertSelfRow;
+            CommandHelper.ExecuteCompleteCommand insertCommand = new CommandHelper.ExecuteCompleteCommand();
+            insertCommand.Items = addList;
+            insertCommand.Entity = zhys;
+            insertCommand.CompleteType = CompleteCommand.InsertSelfRow;
             // The command object is filled but never run; only the direct insert changes the list.
             listDezc.InsertRange(dezcIndex, addList);
             // Raises change notice for GCZJ so bound totals refresh after the row is added.
