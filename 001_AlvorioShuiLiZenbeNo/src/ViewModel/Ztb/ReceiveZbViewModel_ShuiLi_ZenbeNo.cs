@@ -123,8 +123,6 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                 project.ZBFL = zbFlag.ToString();
 
                 ProjectLinkData.XZQH = project.XZQH;
-
-                ProjectLinkData.XZQH = project.XZQH;
                 ProjectLinkData.ZBFL = project.ZBFL;
 
                 UC_CompareResult ucc_ss = new UC_CompareResult();
@@ -202,8 +200,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                         {
                             ucc_ss.ProjectKey = this.ProjectKey;
                             DataTable totalPriceTable = ucc_ss.GetTotalPrice();
-                            UserModel userinfo = new UserModel();
-                            userinfo = new UserModelProxy().GetUser(null);
+                            UserModel userinfo = new UserModelProxy().GetUser(null);
 
                             //更新标段审查结果表
                             if (ZbProjectData.PackStr != "无工程量标段" && ZbProjectData.PackStr != "项目技术标" && ZbProjectData.IsNewProject != "1")
@@ -236,8 +233,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                                         // are updated.
                                         if (packageSSResultData.XID == "" || packageSSResultData.XID == null)
                                         {
-                                            string attachguid = Guid.NewGuid().ToString();
-                                            packageSSResultData.XID = attachguid;
+                                            packageSSResultData.XID = Guid.NewGuid().ToString();
                                             packageSSResultData.CREATEDATE = DateTime.Now;
                                             new PackageSSResultProxy().Create(packageSSResultData);
                                         }
@@ -260,7 +256,6 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                         break;
                 }
                 // project is never null at this point because it was created above when missing.
-                // The check is kept as it stands.
                 if (project != null)
                 {
                     project.ProjectName = WTDWMC;
@@ -427,9 +422,8 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                     if (IsSaveOrZgxg || IsZL)
                     {
                         #region 清除备份
-                        DataTable delDT = new DataTable();
                         Tender_DataProxy zProxy = new Tender_DataProxy();
-                        delDT = zProxy.GetBFTableNameByXID(project.XID);
+                        DataTable delDT = zProxy.GetBFTableNameByXID(project.XID);
                         if (null != delDT && delDT.Rows.Count > 0)
                         {
                             foreach (DataRow item in delDT.Rows)
@@ -454,8 +448,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                             string path = myBudgetData.SaveAttachNameCantain(filename);
                             string attachguid = myBudgetData.AddAttachFromFilePat(proxy1, filename, path, zbfile, new Attachment_Data());
 
-                            Attachment_Data attachdata = new Attachment_Data();
-                            attachdata = proxy.GetAttachByXID(attachguid, new Attachment_Data());
+                            Attachment_Data attachdata = proxy.GetAttachByXID(attachguid, new Attachment_Data());
 
                             Xmlink_Data newlink = new Xmlink_Data();
                             DateTime currentTime = Alvorio.WPF.Common.Proxys.WcfProxy.Instance.GetService().GetDataBaseTime();
@@ -494,9 +487,8 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                             AttachProxy proxy1 = new AttachProxy();
                             #region 信用服务协议书
 
-                            XYFWXYS_Data CreditDataxk = new XYFWXYS_Data();
                             XmRelationProxy xmProxy = new XmRelationProxy();
-                            CreditDataxk = zbCompareResultViewer.GetXYFWXYS_ShuiLi(ProjectKey);
+                            XYFWXYS_Data CreditDataxk = zbCompareResultViewer.GetXYFWXYS_ShuiLi(ProjectKey);
                             myBudgetData.SaveXYFWXYSWithFlag(xmProxy, this.XmProjectData.XID, ProjectLinkData.XZQH, ProjectLinkData.ZBFL, CreditDataxk, ProjectLinkData.XCBC);
 
                             #endregion
@@ -523,8 +515,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                             zbtzsXmLink.UpdateDate = currentTime;
                             xmProxy.Add(zbtzsXmLink);
 
-                            Attachment_Data zbtzsAttacData = new Attachment_Data();
-                            zbtzsAttacData = proxy.GetAttachByXID(attachguidZbtzs, new Attachment_Data());
+                            Attachment_Data zbtzsAttacData = proxy.GetAttachByXID(attachguidZbtzs, new Attachment_Data());
                             zbtzsAttacData.FJBH = "M001001009001";
                             zbtzsAttacData.FBQJM = "M001001009";
                             zbtzsAttacData.XZQH = ProjectLinkData.XZQH;
@@ -539,9 +530,8 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                         {
                             #region 信用服务协议书
 
-                            XYFWXYS_Data CreditDataxk = new XYFWXYS_Data();
                             XmRelationProxy xmProxy = new XmRelationProxy();
-                            CreditDataxk = zbCompareResultViewer.GetXYFWXYS_ShuiLi(ProjectKey);
+                            XYFWXYS_Data CreditDataxk = zbCompareResultViewer.GetXYFWXYS_ShuiLi(ProjectKey);
                             myBudgetData.SaveXYFWXYSWithFlag(xmProxy, this.XmProjectData.XID, ProjectLinkData.XZQH, ProjectLinkData.ZBFL, CreditDataxk, ProjectLinkData.XCBC);
 
                             #endregion
@@ -660,7 +650,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                 }
                 Import_ConvertZBXML_ShuiLi_ZenbeNo ImportBS = new Import_ConvertZBXML_ShuiLi_ZenbeNo();
                 List<V_ZTB_ZbInfo_Data> zblist = new List<V_ZTB_ZbInfo_Data>();
-                ObservableCollection<V_ZTB_ZbInfo_Data> gridData = new ObservableCollection<V_ZTB_ZbInfo_Data>();
+                ObservableCollection<V_ZTB_ZbInfo_Data> gridData;
 
                 // The merged tender (receHbzb) lists only files with the project's XMBH and passes
                 // flag 1 to the import dialog. All other modes list every file.
@@ -716,8 +706,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                         {
                             Thread.Sleep(10000);
                             IRepository myinterface = new InterfaceManager().CreateInterface();
-                            List<PU_WS_FileTemp_Data> filelist = new List<PU_WS_FileTemp_Data>();
-                            filelist = myinterface.getTemplateList(ZbProjectData.IDX);
+                            List<PU_WS_FileTemp_Data> filelist = myinterface.getTemplateList(ZbProjectData.IDX);
 
                             Dyna_BiaoZhunFujian_AttachProxy proxy = new Dyna_BiaoZhunFujian_AttachProxy();
                             string epaths = myBudgetData.SaveAttachToTemp(proxy.GetAttachPath(new Dyna_BiaoZhunFujian_Attach_Data(), ProjectKey), ProjectKey);
@@ -749,7 +738,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
             {
                 // Without savePath, a zip package is built in the user export folder. With
                 // savePath, the data is written through the MDB helper instead.
-                Interface.InterfaceManager lcopy = new Interface.InterfaceManager();
+                Interface.InterfaceManager interfaceManager = new Interface.InterfaceManager();
                 if (string.IsNullOrEmpty(savePath))
                 {
                     String filetoSave = CFileEx.GetUserexportPath();
@@ -857,8 +846,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                                 DataSet ds = new DataSet();
                                 _dtexportData.TableName = "ds" + key.ToString();
                                 ds.Tables.Add(_dtexportData);
-                                DataTable dtJMCommon = new DataTable();
-                                dtJMCommon = new JMFILEXMLProxy().SaveAsXMLToStream(ds, FileTemp_Data.TEMPID);
+                                DataTable dtJMCommon = new JMFILEXMLProxy().SaveAsXMLToStream(ds, FileTemp_Data.TEMPID);
                                 // When the encrypted XML table is null, the raw table is
                                 // compressed instead. Either way the result is named "PKey_<enum
                                 // name>" and stored on the template as bytes.
@@ -1007,7 +995,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                     }
 
 
-                    IRepository interfaceP = lcopy.CreateInterface();
+                    IRepository interfaceP = interfaceManager.CreateInterface();
 
                     if (Winter_buSave)
                     {
