@@ -34,11 +34,11 @@ namespace Alvorio.ShuiLi.ZenbeNo.Model
             // First throws if the list has no 总承包 or no 技术负责 row, so both must exist before
             // rebuilding.
             ZaoJia_Gc_Js_ShuiLi_ZenbeNo Zcb = lst.First(o => o.Cbfh == "总承包");
-            ZaoJia_Gc_Js_ShuiLi_ZenbeNo zlzb = lst.First(o => o.Cbfh == "技术负责");
+            ZaoJia_Gc_Js_ShuiLi_ZenbeNo jsfz = lst.First(o => o.Cbfh == "技术负责");
             // Both rows' children are cleared first, so repeated calls rebuild the tree instead of
             // adding the same rows again.
             Zcb.Nchildren.Clear();
-            zlzb.Nchildren.Clear();
+            jsfz.Nchildren.Clear();
             foreach (var o in lst)
             {
                 if (o.Cbfh != "总承包")
@@ -56,7 +56,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.Model
                     }
                     else
                     {
-                        zlzb.Nchildren.Add(o);
+                        jsfz.Nchildren.Add(o);
                     }
                 }
             }
