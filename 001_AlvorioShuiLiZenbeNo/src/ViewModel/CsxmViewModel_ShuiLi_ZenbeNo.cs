@@ -32,10 +32,10 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel
                             return;
                         }
 
-                        var vmAnnualSupply = ComposeFactory_ShuiLi.CreateViewModel(Alvorio.WPF.ShuiLi.Core.ViewModelEnum.AnnualSupplyViewModel);
+                        ComposeFactory_ShuiLi.CreateViewModel(Alvorio.WPF.ShuiLi.Core.ViewModelEnum.AnnualSupplyViewModel);
                         
 
-                        var commonForInsertSourceList = commonFunctions.GetSourceList(entCSXM, EnumInsertZhys._13A01);
+                        commonFunctions.GetSourceList(entCSXM, EnumInsertZhys._13A01);
 
                         break;
                     }
