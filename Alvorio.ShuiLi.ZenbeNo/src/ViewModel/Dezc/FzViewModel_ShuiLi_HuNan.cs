@@ -17,16 +17,16 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Dezc
             // Each fixed row is looked up by GCZLB with ISMERGE == 1. First() throws if any of the
             // three is absent, so T1List must always hold one merged row for GCZLB "1", "3" and
             // "7".
-            var row = (from o in T1List where o.GCZLB == "1" && o.ISMERGE == 1 select o).First();
-            var row1 = (from o in T1List where o.GCZLB == "3" && o.ISMERGE == 1 select o).First();
-            var row2 = (from o in T1List where o.GCZLB == "7" && o.ISMERGE == 1 select o).First();
+            var changeRow = (from o in T1List where o.GCZLB == "1" && o.ISMERGE == 1 select o).First();
+            var summaryRow = (from o in T1List where o.GCZLB == "3" && o.ISMERGE == 1 select o).First();
+            var settlementRow = (from o in T1List where o.GCZLB == "7" && o.ISMERGE == 1 select o).First();
 
             // The change row runs first because it rewrites BCZFHJ on every calculated row.
             // UpdateSettlementRow sums BCZFHJ later, so reordering would make the settlement row
             // use stale differences.
-            UpdateChangeRow(row);
-            UpdateSummaryRow(row1);
-            UpdateSettlementRow(row2);
+            UpdateChangeRow(changeRow);
+            UpdateSummaryRow(summaryRow);
+            UpdateSettlementRow(settlementRow);
         }
         /// <summary>
         /// Fills the change row. In mode 13482 it returns before touching any row, so both BCZFHJ
