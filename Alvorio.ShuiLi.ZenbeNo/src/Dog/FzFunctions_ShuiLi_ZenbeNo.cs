@@ -67,39 +67,39 @@ namespace Alvorio.ShuiLi.ZenbeNo.Dog
             // its column.
             if (dezcCopy.Hsfx.Y == 5)
             {
-                ZaoJia_GC_Dezc dezc1 = dezcCopy.Clone();
+                ZaoJia_GC_Dezc dezcClone = dezcCopy.Clone();
                 dezcIndex += 1;//位置加1表示要加上的一行
-                dezc1.YSCS_XMBH = YscsXmbh;
-                dezc1.Gczj = zhycx.GCZJ;
+                dezcClone.YSCS_XMBH = YscsXmbh;
+                dezcClone.Gczj = zhycx.GCZJ;
                 // Grid row is one past the list index, so insertion at index 7 gives X=8.
-                dezc1.Hsfx.X = dezcIndex + 1;
-                dezc1.Hsfx.Y = dezcCopy.Hsfx.Y - 5;
+                dezcClone.Hsfx.X = dezcIndex + 1;
+                dezcClone.Hsfx.Y = dezcCopy.Hsfx.Y - 5;
                 foreach (var item in dezcCopy.ZaoJia_GC_Dezc_Children)
                 {
-                    ZaoJia_GC_Dezc_Children dezc2 = item.Clone();
+                    ZaoJia_GC_Dezc_Children childClone = item.Clone();
                     // Copies the evaluated formula into Jsgs so the clone keeps the formula text.
-                    dezc2.Jsgs = dezc2.Math.ToString();
-                    dezc2.FYBM = item.FYBM;
-                    dezc1.ZaoJia_GC_Dezc_Children.Add(dezc2);
+                    childClone.Jsgs = childClone.Math.ToString();
+                    childClone.FYBM = item.FYBM;
+                    dezcClone.ZaoJia_GC_Dezc_Children.Add(childClone);
                 }
-                addList.Add(dezc1);
+                addList.Add(dezcClone);
             }
             else
             {
-                ZaoJia_GC_Dezc dezc1 = dezcCopy.Clone();
+                ZaoJia_GC_Dezc dezcClone = dezcCopy.Clone();
                 dezcIndex += 1;//位置加1表示要加上的一行
-                dezc1.YSCS_XMBH = YscsXmbh;
-                dezc1.Gczj = zhycx.GCZJ;
-                dezc1.Hsfx.X = dezcIndex + 1;
-                dezc1.Hsfx.Y = dezcCopy.Hsfx.Y;
+                dezcClone.YSCS_XMBH = YscsXmbh;
+                dezcClone.Gczj = zhycx.GCZJ;
+                dezcClone.Hsfx.X = dezcIndex + 1;
+                dezcClone.Hsfx.Y = dezcCopy.Hsfx.Y;
                 foreach (var item in dezcCopy.ZaoJia_GC_Dezc_Children)
                 {
-                    ZaoJia_GC_Dezc_Children dezc2 = item.Clone();
-                    dezc2.Jsgs = dezc2.Math.ToString();
-                    dezc2.FYBM = item.FYBM;
-                    dezc1.ZaoJia_GC_Dezc_Children.Add(dezc2);
+                    ZaoJia_GC_Dezc_Children childClone = item.Clone();
+                    childClone.Jsgs = childClone.Math.ToString();
+                    childClone.FYBM = item.FYBM;
+                    dezcClone.ZaoJia_GC_Dezc_Children.Add(childClone);
                 }
-                addList.Add(dezc1);
+                addList.Add(dezcClone);
             }
 
             CommandHelper.ExecuteCompleteCommand insertCommand = new CommandHelper.ExecuteCompleteCommand();
