@@ -444,9 +444,9 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
 
                         if (!string.IsNullOrEmpty(oper) && !string.IsNullOrEmpty(filename) && !string.IsNullOrEmpty(zbfile))
                         {
-                            AttachProxy proxy1 = new AttachProxy();
+                            AttachProxy attachProxy = new AttachProxy();
                             string path = myBudgetData.SaveAttachNameCantain(filename);
-                            string attachguid = myBudgetData.AddAttachFromFilePat(proxy1, filename, path, zbfile, new Attachment_Data());
+                            string attachguid = myBudgetData.AddAttachFromFilePat(attachProxy, filename, path, zbfile, new Attachment_Data());
 
                             Attachment_Data attachdata = proxy.GetAttachByXID(attachguid, new Attachment_Data());
 
@@ -484,7 +484,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                         // agreement is saved in both branches.
                         if (zbFlag == (int)InterFaceDefine.ZBRepot.receZB)
                         {
-                            AttachProxy proxy1 = new AttachProxy();
+                            AttachProxy attachProxy = new AttachProxy();
                             #region 信用服务协议书
 
                             XmRelationProxy xmProxy = new XmRelationProxy();
@@ -496,7 +496,7 @@ namespace Alvorio.ShuiLi.ZenbeNo.ViewModel.Ztb
                             #region 中标通知书
 
                             zbtzsFilePath = myBudgetData.SaveAttachNameCantain(zbtzsFilePath);
-                            string attachguidZbtzs = myBudgetData.AddAttachFromFilePat(proxy1, ZbtzsTemplateName, zbtzsFilePath,
+                            string attachguidZbtzs = myBudgetData.AddAttachFromFilePat(attachProxy, ZbtzsTemplateName, zbtzsFilePath,
                                 ZbtzsTemplateName + " " + this.XmProjectData.XMMC, new Attachment_Data());
 
                             // Links of relation type "5" for this project are cleared first, so
